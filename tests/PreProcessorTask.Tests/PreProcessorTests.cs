@@ -29,7 +29,7 @@ namespace PreProcessorTask.Tests
             Environment.CurrentDirectory = Directory.CreateTempSubdirectory().FullName;
             Directory.CreateDirectory("out");
             File.WriteAllText("Ward.cs", "namespace N { partial class W {\n[Command]\nvoid Admit(Patient p) { }\n[Command] public void Refresh() { }\nvoid Close() { } } }");
-            File.WriteAllText("Patient.cs", "namespace N { [Entity]\nclass P { string name; private int age;\nint Twice() { int twice = age; return twice; } }\nclass Bed { int number; } }");
+            File.WriteAllText("Patient.cs", "namespace N { [Entity]\nclass P { string name; private int age;\nint Twice() { int twice = age; if (age > 0) { } return twice; } }\nclass Bed { int number; } }");
         }
 
         private static List<string> Run(Log log, params string[] sources)
