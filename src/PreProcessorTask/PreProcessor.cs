@@ -52,7 +52,7 @@ namespace Melmedex.Core.CodeGeneration.PreProcessTask
                     if (commands != null && commands.Count > 0)
                     {
                         string target = platformOutputDir + "/" + baseFileName + ".Command.cs";
-                        string fullPath = Path.GetFullPath(platformOutputDir) + Path.DirectorySeparatorChar.ToString() + baseFileName + ".Command.cs";
+                        string fullPath = Path.GetFullPath(platformOutputDir) + Path.DirectorySeparatorChar + baseFileName + ".Command.cs";
                         // Keep the full path within the Windows path length limit
                         if (fullPath.Length > 257 && Environment.OSVersion.Platform != PlatformID.Unix)
                         {
